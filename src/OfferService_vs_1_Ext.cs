@@ -613,4 +613,165 @@ namespace Mercury.LR.NETService {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(GetActiveOfferCampaignsRequest))]
     public class Validatable {
     }
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("VuGen", "12.50.0.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.retailer.example/services/core/messages/2010/08")]
+    public class IsServiceHealthyResponse {
+    }
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("VuGen", "12.50.0.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.retailer.example/services/core/contracts/2010/05")]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(ConsumeOfferRequest))]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(GetOffersForPOSCustomerRequest))]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(GetOffersForCustomerRequest))]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(GetAllOffersForCustomerRequest))]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(GetOfferRequest))]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(ValidateOfferRequest))]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(IsOfferAvailableRequest))]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(CreateOfferForCustomerRequest))]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(RemoveOfferRequest))]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(GetActiveOfferCampaignsRequest))]
+    public class RequestBase : Validatable {
+    }
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("VuGen", "12.50.0.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.retailer.example/services/csl/offer/messages/2010/05")]
+    public class ConsumeOfferRequest : RequestBase {
+    }
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("VuGen", "12.50.0.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.retailer.example/services/csl/offer/messages/2010/05")]
+    public class GetOffersForPOSCustomerRequest : RequestBase {
+    }
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("VuGen", "12.50.0.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.retailer.example/services/csl/offer/messages/2010/05")]
+    public class GetOffersForCustomerRequest : RequestBase {
+    }
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("VuGen", "12.50.0.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.retailer.example/services/csl/offer/messages/2010/10")]
+    public class GetAllOffersForCustomerRequest : RequestBase {
+    }
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("VuGen", "12.50.0.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.retailer.example/services/csl/offer/messages/2010/05")]
+    public class GetOfferRequest : RequestBase {
+    }
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("VuGen", "12.50.0.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.retailer.example/services/csl/offer/messages/2010/05")]
+    public class ValidateOfferRequest : RequestBase {
+    }
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("VuGen", "12.50.0.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.retailer.example/services/csl/offer/messages/2010/05")]
+    public class IsOfferAvailableRequest : RequestBase {
+    }
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("VuGen", "12.50.0.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.retailer.example/services/csl/offer/messages/2010/05")]
+    public class CreateOfferForCustomerRequest : RequestBase {
+    }
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("VuGen", "12.50.0.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.retailer.example/services/csl/offer/messages/2010/11")]
+    public class RemoveOfferRequest : RequestBase {
+    }
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("VuGen", "12.50.0.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.retailer.example/services/csl/offer/messages/2010/09")]
+    public class GetActiveOfferCampaignsRequest : RequestBase {
+    }
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("VuGen", "12.50.0.0")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.retailer.example/services/csl/offer/messages/2010/11")]
+    public enum RemoveOfferResponseType {
+        
+        /// <remarks/>
+        Removed,
+    }
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("VuGen", "12.50.0.0")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.retailer.example/services/csl/offer/messages/2010/05")]
+    public enum OfferResponseErrorCodes {
+        
+        /// <remarks/>
+        Invalid,
+    }
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("VuGen", "12.50.0.0")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.retailer.example/services/csl/shared/contracts/entities/sales/2010/05")]
+    public enum JustiBarBinks {
+        
+        /// <remarks/>
+        Justify,
+        
+        /// <remarks/>
+        Barcode,
+    }
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("VuGen", "12.50.0.0")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.retailer.example/services/csl/shared/contracts/entities/sales/2010/05")]
+    public enum ReceiptMessageType {
+        
+        /// <remarks/>
+        Receipt,
+    }
 }
