@@ -760,7 +760,7 @@ namespace Mercury.LR.NETService {
         
         /// <remarks/>
         Justify,
-        
+
         /// <remarks/>
         Barcode,
     }
