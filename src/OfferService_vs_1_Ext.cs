@@ -520,7 +520,7 @@ namespace Mercury.LR.NETService {
     public class ReceiptMessageLine {
         
         /// <remarks/>
-        public JustiBarBinks JustifyOrBarcode;
+        public JustifyOrBarcode JustifyOrBarcode;
 
         /// <remarks/>
         [System.Xml.Serialization.XmlIgnoreAttribute()]
@@ -756,7 +756,7 @@ namespace Mercury.LR.NETService {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("VuGen", "12.50.0.0")]
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.retailer.example/services/csl/shared/contracts/entities/sales/2010/05")]
-    public enum JustiBarBinks {
+    public enum JustifyOrBarcode {
         
         /// <remarks/>
         Justify,

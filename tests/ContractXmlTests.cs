@@ -17,7 +17,7 @@ public class ContractXmlTests {
                     MessageType = ReceiptMessageType.Receipt, MessageTypeSpecified = true,
                     Displayable = true, DisplayableSpecified = false,
                     MessageLines = new[] {
-                        new ReceiptMessageLine { Message = "10% off", JustifyOrBarcode = JustiBarBinks.Barcode, JustifyOrBarcodeSpecified = true },
+                        new ReceiptMessageLine { Message = "10% off", JustifyOrBarcode = JustifyOrBarcode.Barcode, JustifyOrBarcodeSpecified = true },
                         new ReceiptMessageLine { Message = "until Sunday" },
                     },
                 },
@@ -42,7 +42,7 @@ public class ContractXmlTests {
         Assert.Equal(ReceiptMessageType.Receipt, message.MessageType);
         Assert.False(message.DisplayableSpecified);
         Assert.Equal(2, message.MessageLines.Length);
-        Assert.Equal(JustiBarBinks.Barcode, message.MessageLines[0].JustifyOrBarcode);
+        Assert.Equal(JustifyOrBarcode.Barcode, message.MessageLines[0].JustifyOrBarcode);
         Assert.False(message.MessageLines[1].JustifyOrBarcodeSpecified);
         Assert.Equal("until Sunday", message.MessageLines[1].Message);
     }
